@@ -1,0 +1,14 @@
+namespace MusicBuddy.Other
+{
+    /// <summary>
+    /// One log entry. Time holds text, so entries sort as strings.
+    /// </summary>
+    public class MusicBuddyError
+    {
+        public string Time { get; set; }
+
+        public string Location { get; set; }
+
+        public string Log { get; set; }
+    }
+}
