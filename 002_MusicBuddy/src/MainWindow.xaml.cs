@@ -23,6 +23,7 @@ using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventA
 using TextBox = System.Windows.Controls.TextBox;
 using MusicBuddy.Other;
 using MusicBuddy.Players;
+using PluginContract;
 using WinImage = System.Drawing.Image;
 using Label = System.Windows.Controls.Label;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
@@ -135,7 +136,7 @@ namespace MusicBuddy
 
 			_players = new Dictionary<Guid, IPlayer>();
 
-            List<PlayerInfo> items = new List<PlayerInfo>();
+            List<PluginInfo> items = new List<PluginInfo>();
             // Every non-interface type in a namespace starting with "MusicBuddy.Players" that
             // implements IPlayer is created through its parameterless constructor.
             foreach (var type in Assembly.GetExecutingAssembly().DefinedTypes.Where(p => !string.IsNullOrEmpty(p.Namespace) && p.Namespace.StartsWith("MusicBuddy.Players") && !p.IsInterface && p.ImplementedInterfaces.Contains(typeof(IPlayer))))
@@ -227,8 +228,8 @@ namespace MusicBuddy
         private void PlayerComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Ignores a cleared selection and any Id without a loaded player.
-            if (!(playerComboBox.SelectedItem is PlayerInfo)) return;
-            var playerId = ((PlayerInfo)playerComboBox.SelectedItem).Id;
+            if (!(playerComboBox.SelectedItem is PluginInfo)) return;
+            var playerId = ((PluginInfo)playerComboBox.SelectedItem).Id;
             if (!_players.ContainsKey(playerId)) return;
 			
 			// The previous player is disposed before the new one takes over, so only one player is

@@ -1,5 +1,6 @@
 using MusicBuddy;
 using MusicBuddy.Players;
+using PluginContract;
 using System;
 
 namespace MusicBuddy.Players
@@ -9,7 +10,7 @@ namespace MusicBuddy.Players
   /// </summary>
   public interface IPlayer : IDisposable
   {
-    PlayerInfo GetInfo();
+    PluginInfo GetInfo();
 
     void Initialize(MainWindow mw);
 

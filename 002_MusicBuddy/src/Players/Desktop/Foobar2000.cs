@@ -1,5 +1,6 @@
 using MusicBuddy.Other;
 using MusicBuddy.Properties;
+using PluginContract;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -41,9 +42,9 @@ namespace MusicBuddy.Players.Desktop
             }
         }
 
-        public PlayerInfo GetInfo()
+        public PluginInfo GetInfo()
         {
-            return new PlayerInfo()
+            return new PluginInfo()
             {
                 Name = "Foobar2000",
                 Type = Global.CreateBitmapSourceFromGdiBitmap(Resources.windows),

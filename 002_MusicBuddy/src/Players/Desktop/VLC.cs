@@ -1,5 +1,6 @@
 using MusicBuddy.Other;
 using MusicBuddy.Properties;
+using PluginContract;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -128,7 +129,7 @@ namespace MusicBuddy.Players.Desktop
             this._timer = (System.Timers.Timer)null;
         }
 
-        public PlayerInfo GetInfo() => new PlayerInfo()
+        public PluginInfo GetInfo() => new PluginInfo()
         {
             Name = "VLC",
             Type = Global.CreateBitmapSourceFromGdiBitmap(Resources.windows),

@@ -1,5 +1,6 @@
 using MusicBuddy.Other;
 using MusicBuddy.Properties;
+using PluginContract;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,9 +27,9 @@ namespace MusicBuddy.Players.Desktop
         private string OldTitle = "N/A";
         private event EventHandler<TrackInfo> _onTrackChange;
 
-        public PlayerInfo GetInfo()
+        public PluginInfo GetInfo()
         {
-            return new PlayerInfo()
+            return new PluginInfo()
             {
                 Name = "Winamp",
                 Type = Global.CreateBitmapSourceFromGdiBitmap(Resources.windows),

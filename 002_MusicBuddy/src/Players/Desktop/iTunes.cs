@@ -1,6 +1,7 @@
 using iTunesLib;
 using MusicBuddy.Other;
 using MusicBuddy.Properties;
+using PluginContract;
 using System;
 using System.Runtime.InteropServices;
 using System.Timers;
@@ -77,7 +78,7 @@ namespace MusicBuddy.Players.Desktop
             }
         }
 
-        public PlayerInfo GetInfo() => new PlayerInfo()
+        public PluginInfo GetInfo() => new PluginInfo()
         {
             Name = "iTunes",
             Type = Global.CreateBitmapSourceFromGdiBitmap(Resources.windows),
