@@ -90,12 +90,12 @@ namespace MusicBuddy.Players.Desktop
             this.mW = mainWindow;
             this.mW.UpdateLog("Running iTunes");
             this.Dispose();
+            // Creates the iTunes application COM object from its CLSID.
+            iTunes.iTunesApplication = (iTunesApp)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("DC0C2640-1415-4644-875C-6F4D769839BA")));
             this._timer_Elapsed((object)null, (ElapsedEventArgs)null);
             this._timer = new System.Timers.Timer(3000.0);
             this._timer.Elapsed += new ElapsedEventHandler(this._timer_Elapsed);
             this._timer.Enabled = true;
-            // Creates the iTunes application COM object from its CLSID.
-            iTunes.iTunesApplication = (iTunesApp)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("DC0C2640-1415-4644-875C-6F4D769839BA")));
             this.mW.albumImage.Dispatcher.BeginInvoke((Delegate)new Action(() => this.mW.albumImage.Source = (ImageSource)Global.CreateBitmapSourceFromGdiBitmap(Resources.itunes)), Array.Empty<object>());
         }
     }
