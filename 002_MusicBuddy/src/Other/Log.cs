@@ -1,6 +1,7 @@
 using MusicBuddy.Properties;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -18,10 +19,10 @@ namespace MusicBuddy.Other
         private static string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
         private static DateTime today = DateTime.Now;
         /// <summary>
-        /// Captured once when the class loads, so every entry written in this session carries the
-        /// same time text.
+        /// Taken as each entry is written, as 24-hour text, so the entries of a day's file sort in
+        /// time order.
         /// </summary>
-        private static string time = DateTime.Now.ToLongTimeString();
+        private static string time => DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
         /// <summary>
         /// Also fixed at class load, so the date in the name is the startup day.
         /// </summary>
@@ -106,8 +107,7 @@ namespace MusicBuddy.Other
                         Location = location,
                         Log = log
                     });
-                    // Keeps only the 15 entries with the greatest Time text, so the new entry can
-                    // be cut if older ones sort higher.
+                    // Keeps only the 15 latest entries.
                     dataSet.Errors = ((IEnumerable<MusicBuddyError>)((IEnumerable<MusicBuddyError>)dataSet.Errors).OrderByDescending<MusicBuddyError, string>((Func<MusicBuddyError, string>)(p => p.Time))).Take<MusicBuddyError>(15).ToList<MusicBuddyError>();
                     // The reader must release the file before the writer reopens the same path.
                     xmlReader.Close();
