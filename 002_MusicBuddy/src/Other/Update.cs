@@ -30,7 +30,7 @@ namespace MusicBuddy.Other
             string str1 = "";
             string str2 = "";
             string str3 = "";
-            string filename = "http://updates.example/updates/musicbuddyupdate.xml";
+            string filename = Settings.Default.UpdateUrl;
             Version version1 = (Version)null;
             XmlTextReader xmlTextReader = (XmlTextReader)null;
             Update.Patches = new List<string>();
