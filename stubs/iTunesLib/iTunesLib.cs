@@ -1,5 +1,6 @@
 // Stand-in for iTunes' COM interop, a host program that can't be had here: only the members that
-// MusicBuddy reads. The object behind them is the one iTunes registers on Windows.
+// MusicBuddy reads. To reach a real iTunes on Windows, reference the interop of its own type
+// library in its place.
 namespace iTunesLib
 {
     public interface iTunesApp
