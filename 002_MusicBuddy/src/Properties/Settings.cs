@@ -55,7 +55,7 @@ namespace MusicBuddy.Properties
             set => this["FileSavePath"] = value;
         }
 
-        [ApplicationScopedSetting, DefaultSettingValue("http://updates.example/updates/musicbuddyupdate.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("https://updates.example/updates/musicbuddyupdate.xml")]
         public string UpdateUrl => (string)this["UpdateUrl"];
     }
 }
