@@ -19,8 +19,7 @@ namespace MusicBuddy.Other
         private static string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
         private static DateTime today = DateTime.Now;
         /// <summary>
-        /// Taken as each entry is written, as 24-hour text, so the entries of a day's file sort in
-        /// time order.
+        /// Taken as each entry is written, as 24-hour text.
         /// </summary>
         private static string time => DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
         /// <summary>
@@ -101,14 +100,14 @@ namespace MusicBuddy.Other
                 using (XmlReader xmlReader = XmlReader.Create(Log.fileName))
                 {
                     MusicBuddyXml dataSet = xmlSerializer.Deserialize(xmlReader) as MusicBuddyXml;
-                    dataSet.Errors.Add(new MusicBuddyError()
+                    dataSet.Errors.Insert(0, new MusicBuddyError()
                     {
                         Time = Log.time,
                         Location = location,
                         Log = log
                     });
-                    // Keeps only the 15 latest entries.
-                    dataSet.Errors = ((IEnumerable<MusicBuddyError>)((IEnumerable<MusicBuddyError>)dataSet.Errors).OrderByDescending<MusicBuddyError, string>((Func<MusicBuddyError, string>)(p => p.Time))).Take<MusicBuddyError>(15).ToList<MusicBuddyError>();
+                    // The new entry goes first, and only the 15 latest entries are kept.
+                    dataSet.Errors = ((IEnumerable<MusicBuddyError>)dataSet.Errors).Take<MusicBuddyError>(15).ToList<MusicBuddyError>();
                     // The reader must release the file before the writer reopens the same path.
                     xmlReader.Close();
                     using (XmlWriter xmlWriter = XmlWriter.Create(Log.fileName))

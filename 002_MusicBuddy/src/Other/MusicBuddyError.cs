@@ -1,7 +1,7 @@
 namespace MusicBuddy.Other
 {
     /// <summary>
-    /// One log entry. Time holds text, so entries sort as strings.
+    /// One log entry. Time holds text.
     /// </summary>
     public class MusicBuddyError
     {
