@@ -62,6 +62,9 @@ namespace MusicBuddy.Other
                                     case "url":
                                         str1 = xmlTextReader.Value;
                                         continue;
+                                    case "about":
+                                        str2 = xmlTextReader.Value;
+                                        continue;
                                     // Each patch text falls through to be added. Patches is reset
                                     // at the start of every check.
                                     case "patch":
