@@ -99,10 +99,12 @@ namespace MusicBuddy.Players.Desktop
                     trackInfo.Artist = "N/A";
                     trackInfo.Album = "N/A";
                 }
-                // The song file is written only while someone is subscribed.
-                if (this._onTrackChange != null)
+                // The song file is written only while someone is subscribed. The delegate is
+                // copied to a local so the null check and the call see the same one.
+                EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
+                if (onTrackChange != null)
                 {
-                    this._onTrackChange((object)this, trackInfo);
+                    onTrackChange((object)this, trackInfo);
                     SongWriter.Write(this.title);
                 }
             }

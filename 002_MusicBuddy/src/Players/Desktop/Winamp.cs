@@ -72,10 +72,12 @@ namespace MusicBuddy.Players.Desktop
                         trackInfo.Album = "N/A";
                     }
                     // With no subscriber the change is still stored in OldTitle, so it is not
-                    // raised again later.
-                    if (this._onTrackChange != null)
+                    // raised again later. The delegate is copied to a local so the null check and
+                    // the call see the same one.
+                    EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
+                    if (onTrackChange != null)
                     {
-                        this._onTrackChange((object)this, trackInfo);
+                        onTrackChange((object)this, trackInfo);
                         SongWriter.Write(OldTitle);
                     }
                 }

@@ -64,10 +64,12 @@ namespace MusicBuddy.Players.Desktop
                     trackInfo.Track = currentTrack.Name;
                 if (currentTrack.Album != null)
                     trackInfo.Album = currentTrack.Album;
-                // Without subscribers, neither the event nor the song file is written.
-                if (this._onTrackChange == null)
+                // Without subscribers, neither the event nor the song file is written. The delegate
+                // is copied to a local so the null check and the call see the same one.
+                EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
+                if (onTrackChange == null)
                     return;
-                this._onTrackChange((object)this, trackInfo);
+                onTrackChange((object)this, trackInfo);
                 SongWriter.Write(currentTrack.Artist, currentTrack.Name);
             }
             catch (NullReferenceException ex)
