@@ -461,10 +461,11 @@ namespace MusicBuddy
 				Properties.Settings.Default.UseCustomSavePath = false;
 				Properties.Settings.Default.Save();
 			}
-			if (customsavelocationradioButton.IsChecked == true)
+			if (customsavelocationradioButton.IsChecked == true && savelocationTextBox.Text != "CLICK TO CHANGE SAVE LOCATION")
 			{
 				// The textbox text ends with a backslash (added when a folder is picked), so
-				// appending the file name gives a full path.
+				// appending the file name gives a full path. Until a folder is picked, the saved
+				// path stays as it was.
 				Properties.Settings.Default.FileSavePath = savelocationTextBox.Text + Global.DefaultSongFileName;
 				Properties.Settings.Default.UseCustomSavePath = true;
 				Properties.Settings.Default.Save();
