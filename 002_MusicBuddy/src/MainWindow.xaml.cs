@@ -298,6 +298,8 @@ namespace MusicBuddy
 		private void MainUI_Closed(object sender, EventArgs e)
         {
             //Executes shutdown of app, needed for Main UI without this, app shuts down, child windows dont
+			// The tray icon is removed first, so none is left in the notification area.
+			icon.Dispose();
 			Application.Current.Shutdown(); 
         }
 
