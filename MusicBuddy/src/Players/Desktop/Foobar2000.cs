@@ -2,12 +2,10 @@ using MusicBuddy.Other;
 using MusicBuddy.Properties;
 using PluginContract;
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Timers;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace MusicBuddy.Players.Desktop
 {
@@ -19,7 +17,7 @@ namespace MusicBuddy.Players.Desktop
     {
         private MainWindow mW;
         private System.Timers.Timer _timer;
-        private Process[] pL;
+        private Process[] processes;
         /// <summary>
         /// Holds the last parsed title. If the window title lacks "[foobar2000", the previous value
         /// is reported again, starting from "".
@@ -59,12 +57,11 @@ namespace MusicBuddy.Players.Desktop
             // Stops an earlier timer and polls once at once so the display fills before the first
             // tick.
             this.Dispose();
-            _timer_Elapsed((object)null, (ElapsedEventArgs)null);
+            _timer_Elapsed(null, null);
             this._timer = new System.Timers.Timer(3000.0);
             this._timer.Elapsed += new ElapsedEventHandler(this._timer_Elapsed);
             this._timer.Enabled = true;
-            this.mW = mainWindow;
-            this.mW.albumImage.Dispatcher.BeginInvoke((Delegate)new Action(() => this.mW.albumImage.Source = (ImageSource)Global.CreateBitmapSourceFromGdiBitmap(Resources.foobar)), Array.Empty<object>());
+            this.mW.albumImage.Dispatcher.BeginInvoke(new Action(() => this.mW.albumImage.Source = Global.CreateBitmapSourceFromGdiBitmap(Resources.foobar)));
         }
 
         public void Dispose()
@@ -73,14 +70,14 @@ namespace MusicBuddy.Players.Desktop
                 return;
             this._timer.Enabled = false;
             this._timer.Dispose();
-            this._timer = (System.Timers.Timer)null;
+            this._timer = null;
         }
 
         private void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            this.pL = Process.GetProcesses();
+            this.processes = Process.GetProcesses();
             // SingleOrDefault throws if several titled processes have "foobar2000" in their name.
-            Process process = ((IEnumerable<Process>)this.pL).SingleOrDefault<Process>((Func<Process, bool>)(p => !string.IsNullOrEmpty(p.MainWindowTitle) && p.ProcessName.Contains("foobar2000")));
+            Process process = this.processes.SingleOrDefault(p => !string.IsNullOrEmpty(p.MainWindowTitle) && p.ProcessName.Contains("foobar2000"));
             if (process != null)
             {
                 string mainWindowTitle = process.MainWindowTitle;
@@ -104,7 +101,7 @@ namespace MusicBuddy.Players.Desktop
                 EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
                 if (onTrackChange != null)
                 {
-                    onTrackChange((object)this, trackInfo);
+                    onTrackChange(this, trackInfo);
                     SongWriter.Write(this.title);
                 }
             }

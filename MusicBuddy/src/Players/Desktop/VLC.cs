@@ -2,12 +2,10 @@ using MusicBuddy.Other;
 using MusicBuddy.Properties;
 using PluginContract;
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Timers;
-using System.Windows.Media;
 
 namespace MusicBuddy.Players.Desktop
 {
@@ -19,7 +17,7 @@ namespace MusicBuddy.Players.Desktop
     {
         private MainWindow mW;
         private System.Timers.Timer _timer;
-        private Process[] pL;
+        private Process[] processes;
         private event EventHandler<TrackInfo> _onTrackChange;
         public event EventHandler<TrackInfo> OnTrackChange
         {
@@ -44,12 +42,12 @@ namespace MusicBuddy.Players.Desktop
             // Stops any timer left from an earlier Initialize so two never poll at once.
             this.Dispose();
             // Polls once right away so the display fills before the first 3-second tick.
-            this._timer_Elapsed((object)null, (ElapsedEventArgs)null);
+            this._timer_Elapsed(null, null);
             this._timer = new System.Timers.Timer(3000.0);
             this._timer.Elapsed += new ElapsedEventHandler(this._timer_Elapsed);
             this._timer.Enabled = true;
             // albumImage belongs to the UI thread, so it is set through its dispatcher.
-            this.mW.albumImage.Dispatcher.BeginInvoke((Delegate)new Action(() => this.mW.albumImage.Source = (ImageSource)Global.CreateBitmapSourceFromGdiBitmap(Resources.vlc)), Array.Empty<object>());
+            this.mW.albumImage.Dispatcher.BeginInvoke(new Action(() => this.mW.albumImage.Source = Global.CreateBitmapSourceFromGdiBitmap(Resources.vlc)));
         }
 
         /// <summary>
@@ -58,38 +56,38 @@ namespace MusicBuddy.Players.Desktop
         /// </summary>
         private void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            this.pL = Process.GetProcesses();
+            this.processes = Process.GetProcesses();
             // SingleOrDefault throws if more than one process with a window title has "vlc" in its
             // name.
-            Process process = ((IEnumerable<Process>)this.pL).SingleOrDefault<Process>((Func<Process, bool>)(p =>
+            Process process = this.processes.SingleOrDefault(p =>
            {
                if (!string.IsNullOrEmpty(p.MainWindowTitle))
                    return p.ProcessName.Contains("vlc");
                return false;
-           }));
+           });
             if (process != null)
             {
-                string input = process.MainWindowTitle;
+                string title = process.MainWindowTitle;
                 // Example: "Song.mp3 - VLC media player" is cut at the last dash to "Song.mp3",
                 // and the extension check then leaves "Song". A title with no dash, or with a dash
                 // first, counts as not playing.
-                int num = input.LastIndexOf("-", StringComparison.OrdinalIgnoreCase);
-                if (num > 0)
+                int dashIndex = title.LastIndexOf("-", StringComparison.OrdinalIgnoreCase);
+                if (dashIndex > 0)
                 {
-                    input = input.Substring(0, num).Trim();
-                    int length = input.LastIndexOf(".", StringComparison.OrdinalIgnoreCase);
-                    if (length > 0)
+                    title = title.Substring(0, dashIndex).Trim();
+                    int dotIndex = title.LastIndexOf(".", StringComparison.OrdinalIgnoreCase);
+                    if (dotIndex > 0)
                     {
-                        string str = input.Substring(length);
+                        string extension = title.Substring(dotIndex);
                         // A dot segment of 4 or 5 characters with no spaces, such as ".mp3" or
                         // ".flac", is treated as a file extension.
-                        if (str.Length >= 4 && str.Length <= 5 && !str.Contains(" "))
-                            input = input.Substring(0, length).Trim();
+                        if (extension.Length >= 4 && extension.Length <= 5 && !extension.Contains(" "))
+                            title = title.Substring(0, dotIndex).Trim();
                     }
                     TrackInfo trackInfo = new TrackInfo();
-                    if (input != null)
+                    if (title != null)
                     {
-                        trackInfo.Track = input;
+                        trackInfo.Track = title;
                         trackInfo.Artist = "N/A";
                         trackInfo.Album = "N/A";
                     }
@@ -98,20 +96,20 @@ namespace MusicBuddy.Players.Desktop
                     EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
                     if (onTrackChange != null)
                     {
-                        onTrackChange((object)this, trackInfo);
-                        SongWriter.Write(input);
+                        onTrackChange(this, trackInfo);
+                        SongWriter.Write(title);
                     }
                 }
                 else
                 {
                     TrackInfo trackInfo = new TrackInfo();
-                    if (input != null)
+                    if (title != null)
                     {
                         trackInfo.Track = "Not playing anything!";
                         trackInfo.Artist = "N/A";
                         trackInfo.Album = "N/A";
                     }
-                    this._onTrackChange?.Invoke((object)this, trackInfo);
+                    this._onTrackChange?.Invoke(this, trackInfo);
                 }
             }
             else
@@ -127,7 +125,7 @@ namespace MusicBuddy.Players.Desktop
                 return;
             this._timer.Enabled = false;
             this._timer.Dispose();
-            this._timer = (System.Timers.Timer)null;
+            this._timer = null;
         }
 
         public PluginInfo GetInfo() => new PluginInfo()

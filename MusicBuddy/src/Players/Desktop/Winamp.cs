@@ -2,11 +2,9 @@ using MusicBuddy.Other;
 using MusicBuddy.Properties;
 using PluginContract;
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Timers;
-using System.Windows.Media;
 using WinampFrontEndLib;
 
 namespace MusicBuddy.Players.Desktop
@@ -18,7 +16,7 @@ namespace MusicBuddy.Players.Desktop
     {
         private object _objectLock = new object();
         private MainWindow mW;
-        private Process[] pL;
+        private Process[] processes;
         private System.Timers.Timer _timer;
         private string WinampCurrentTitle = "";
         /// <summary>
@@ -47,14 +45,14 @@ namespace MusicBuddy.Players.Desktop
             this._timer = new System.Timers.Timer(3000.0);
             this._timer.Elapsed += new ElapsedEventHandler(this._timer_Elapsed);
             this._timer.Enabled = true;
-            this.mW.albumImage.Dispatcher.BeginInvoke((Delegate)new Action(() => this.mW.albumImage.Source = (ImageSource)Global.CreateBitmapSourceFromGdiBitmap(Resources.winamp)), Array.Empty<object>());
+            this.mW.albumImage.Dispatcher.BeginInvoke(new Action(() => this.mW.albumImage.Source = Global.CreateBitmapSourceFromGdiBitmap(Resources.winamp)));
         }
 
         private void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            this.pL = Process.GetProcesses();
+            this.processes = Process.GetProcesses();
             // SingleOrDefault throws if more than one titled process has "winamp" in its name.
-            Process process = ((IEnumerable<Process>)this.pL).SingleOrDefault<Process>((Func<Process, bool>)(p => !string.IsNullOrEmpty(p.MainWindowTitle) && p.ProcessName.Contains("winamp")));
+            Process process = this.processes.SingleOrDefault(p => !string.IsNullOrEmpty(p.MainWindowTitle) && p.ProcessName.Contains("winamp"));
             if (process != null)
             {
                 WinampCurrentTitle = WinampLib.GetCurrentSongTitle();
@@ -77,7 +75,7 @@ namespace MusicBuddy.Players.Desktop
                     EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
                     if (onTrackChange != null)
                     {
-                        onTrackChange((object)this, trackInfo);
+                        onTrackChange(this, trackInfo);
                         SongWriter.Write(OldTitle);
                     }
                 }
@@ -100,7 +98,7 @@ namespace MusicBuddy.Players.Desktop
                 return;
             this._timer.Enabled = false;
             this._timer.Dispose();
-            this._timer = (System.Timers.Timer)null;
+            this._timer = null;
         }
 
         public event EventHandler<TrackInfo> OnTrackChange

@@ -5,7 +5,6 @@ using PluginContract;
 using System;
 using System.Runtime.InteropServices;
 using System.Timers;
-using System.Windows.Media;
 
 namespace MusicBuddy.Players.Desktop
 {
@@ -29,7 +28,7 @@ namespace MusicBuddy.Players.Desktop
                 return;
             this._timer.Enabled = false;
             this._timer.Dispose();
-            this._timer = (System.Timers.Timer)null;
+            this._timer = null;
         }
 
         private event EventHandler<TrackInfo> _onTrackChange;
@@ -69,7 +68,7 @@ namespace MusicBuddy.Players.Desktop
                 EventHandler<TrackInfo> onTrackChange = this._onTrackChange;
                 if (onTrackChange == null)
                     return;
-                onTrackChange((object)this, trackInfo);
+                onTrackChange(this, trackInfo);
                 SongWriter.Write(currentTrack.Artist, currentTrack.Name);
             }
             catch (NullReferenceException ex)
@@ -94,11 +93,11 @@ namespace MusicBuddy.Players.Desktop
             this.Dispose();
             // Creates the iTunes application COM object from its CLSID.
             iTunes.iTunesApplication = (iTunesApp)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("DC0C2640-1415-4644-875C-6F4D769839BA")));
-            this._timer_Elapsed((object)null, (ElapsedEventArgs)null);
+            this._timer_Elapsed(null, null);
             this._timer = new System.Timers.Timer(3000.0);
             this._timer.Elapsed += new ElapsedEventHandler(this._timer_Elapsed);
             this._timer.Enabled = true;
-            this.mW.albumImage.Dispatcher.BeginInvoke((Delegate)new Action(() => this.mW.albumImage.Source = (ImageSource)Global.CreateBitmapSourceFromGdiBitmap(Resources.itunes)), Array.Empty<object>());
+            this.mW.albumImage.Dispatcher.BeginInvoke(new Action(() => this.mW.albumImage.Source = Global.CreateBitmapSourceFromGdiBitmap(Resources.itunes)));
         }
     }
 }
