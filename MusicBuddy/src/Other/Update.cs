@@ -27,16 +27,16 @@ namespace MusicBuddy.Other
 
         public static void Check()
         {
-            string str1 = "";
-            string str2 = "";
-            string str3 = "";
-            string filename = Settings.Default.UpdateUrl;
-            Version version1 = (Version)null;
-            XmlTextReader xmlTextReader = (XmlTextReader)null;
+            string url = "";
+            string about = "";
+            string elementName = "";
+            string manifestUrl = Settings.Default.UpdateUrl;
+            Version updateVersion = null;
+            XmlTextReader xmlTextReader = null;
             Update.Patches = new List<string>();
             try
             {
-                xmlTextReader = new XmlTextReader(filename);
+                xmlTextReader = new XmlTextReader(manifestUrl);
                 // A DTD in the response throws, and it is logged like any other read error.
                 xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                 xmlTextReader.MoveToContent();
@@ -48,22 +48,22 @@ namespace MusicBuddy.Other
                     {
                         if (xmlTextReader.NodeType == XmlNodeType.Element)
                         {
-                            str3 = xmlTextReader.Name;
+                            elementName = xmlTextReader.Name;
                         }
                         else
                         {
                             if (xmlTextReader.NodeType == XmlNodeType.Text && xmlTextReader.HasValue)
                             {
-                                switch (str3)
+                                switch (elementName)
                                 {
                                     case "version":
-                                        version1 = new Version(xmlTextReader.Value);
+                                        updateVersion = new Version(xmlTextReader.Value);
                                         continue;
                                     case "url":
-                                        str1 = xmlTextReader.Value;
+                                        url = xmlTextReader.Value;
                                         continue;
                                     case "about":
-                                        str2 = xmlTextReader.Value;
+                                        about = xmlTextReader.Value;
                                         continue;
                                     // Each patch text falls through to be added. Patches is reset
                                     // at the start of every check.
@@ -90,13 +90,13 @@ namespace MusicBuddy.Other
             {
                 xmlTextReader?.Close();
             }
-            Version version2 = Assembly.GetExecutingAssembly().GetName().Version;
-            if (version2.CompareTo(version1) < 0)
+            Version currentVersion = Assembly.GetExecutingAssembly().GetName().Version;
+            if (currentVersion.CompareTo(updateVersion) < 0)
             {
-                Update.OldVersion = version2;
-                Update.UpdateVersion = version1;
-                Update.About = str2;
-                Update.Url = str1;
+                Update.OldVersion = currentVersion;
+                Update.UpdateVersion = updateVersion;
+                Update.About = about;
+                Update.Url = url;
                 Update.FoundUpdate = true;
             }
             else
