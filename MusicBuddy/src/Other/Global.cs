@@ -29,10 +29,9 @@ namespace MusicBuddy.Other
             BitmapData bitmapdata = bitmap.LockBits(rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             try
             {
-                // This is the total buffer size, not a stride: 4 bytes per pixel, so 16 by 16
-                // gives 1024.
-                int cbStride = rectangle.Width * rectangle.Height * 4;
-                return BitmapSource.Create(bitmap.Width, bitmap.Height, bitmap.HorizontalResolution, bitmap.VerticalResolution, System.Windows.Media.PixelFormats.Bgra32, (BitmapPalette)null, bitmapdata.Scan0, cbStride, bitmapdata.Stride);
+                // 4 bytes per pixel, so 16 by 16 gives 1024.
+                int bufferSize = rectangle.Width * rectangle.Height * 4;
+                return BitmapSource.Create(bitmap.Width, bitmap.Height, bitmap.HorizontalResolution, bitmap.VerticalResolution, System.Windows.Media.PixelFormats.Bgra32, null, bitmapdata.Scan0, bufferSize, bitmapdata.Stride);
             }
             finally
             {

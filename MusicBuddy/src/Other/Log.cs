@@ -27,7 +27,7 @@ namespace MusicBuddy.Other
         /// </summary>
         public static string fileName = Global.LogFileName();
         private static int _numOfReports = 0;
-        public static Action<int> SetBadgeValueFunc = (Action<int>)null;
+        public static Action<int> SetBadgeValueFunc = null;
 
         public static void Create()
         {
@@ -47,7 +47,7 @@ namespace MusicBuddy.Other
                     };
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(MusicBuddyXml));
                     // A new file starts with one entry recording its creation.
-                    MusicBuddyXml o = new MusicBuddyXml()
+                    MusicBuddyXml musicBuddyXml = new MusicBuddyXml()
                     {
                         Version = Log.version,
                         Errors = new List<MusicBuddyError>()
@@ -62,7 +62,7 @@ namespace MusicBuddy.Other
                     };
                     using (XmlWriter xmlWriter = XmlWriter.Create(Log.fileName))
                     {
-                        xmlSerializer.Serialize(xmlWriter, (object)o);
+                        xmlSerializer.Serialize(xmlWriter, musicBuddyXml);
                         xmlWriter.Flush();
                         xmlWriter.Close();
                         Console.WriteLine("File didn't exists, but now it does.");
@@ -80,11 +80,7 @@ namespace MusicBuddy.Other
 
         private static void _setBadgeValue()
         {
-            // Copied to a local so the null check and the call see the same delegate.
-            Action<int> setBadgeValueFunc = Log.SetBadgeValueFunc;
-            if (setBadgeValueFunc == null)
-                return;
-            setBadgeValueFunc(Log._numOfReports);
+            Log.SetBadgeValueFunc?.Invoke(Log._numOfReports);
         }
 
         public static void ResetNumberOfReports() => Log._numOfReports = 0;
@@ -99,20 +95,20 @@ namespace MusicBuddy.Other
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(MusicBuddyXml));
                 using (XmlReader xmlReader = XmlReader.Create(Log.fileName))
                 {
-                    MusicBuddyXml dataSet = xmlSerializer.Deserialize(xmlReader) as MusicBuddyXml;
-                    dataSet.Errors.Insert(0, new MusicBuddyError()
+                    MusicBuddyXml musicBuddyXml = xmlSerializer.Deserialize(xmlReader) as MusicBuddyXml;
+                    musicBuddyXml.Errors.Insert(0, new MusicBuddyError()
                     {
                         Time = Log.time,
                         Location = location,
                         Log = log
                     });
                     // The new entry goes first, and only the 15 latest entries are kept.
-                    dataSet.Errors = ((IEnumerable<MusicBuddyError>)dataSet.Errors).Take<MusicBuddyError>(15).ToList<MusicBuddyError>();
+                    musicBuddyXml.Errors = musicBuddyXml.Errors.Take(15).ToList();
                     // The reader must release the file before the writer reopens the same path.
                     xmlReader.Close();
                     using (XmlWriter xmlWriter = XmlWriter.Create(Log.fileName))
                     {
-                        xmlSerializer.Serialize(xmlWriter, (object)dataSet);
+                        xmlSerializer.Serialize(xmlWriter, musicBuddyXml);
                         xmlWriter.Flush();
                     }
                     // Counts only reports that were written. ResetNumberOfReports sets it back to
