@@ -163,7 +163,7 @@ namespace MusicBuddy
 				NewVersionLabel.Content = $"New version: {Update.UpdateVersion?.ToString()}";
 				foreach(string note in Update.Patches)
 				{
-					PatchnotesTextBox.AppendText($"{note.ToString()}\n");
+					PatchnotesTextBox.AppendText($"{note}\n");
 				}
 				updateFlyout.IsOpen = !updateFlyout.IsOpen;
 			}
@@ -271,7 +271,7 @@ namespace MusicBuddy
             // short local time, for example "14:05 | Welcome to MusicBuddy".
             Dispatcher.BeginInvoke(new Action(() =>
             {
-				string mytime = DateTime.Now.ToShortTimeString().ToString() + " | ";
+				string mytime = DateTime.Now.ToShortTimeString() + " | ";
                 logTextBlock.Text = mytime + log;
             }));
         }
@@ -328,7 +328,6 @@ namespace MusicBuddy
 			logBadge.Badge = null;		
 			logFlyout.IsOpen = !logFlyout.IsOpen;
 
-			DateTime starttime = DateTime.Now;
 			XmlSerializer serializer = new XmlSerializer(typeof(MusicBuddyXml));
 			MusicBuddyXml musicBuddyXml = null;
 			using (XmlReader reader = XmlReader.Create(Log.fileName))
@@ -337,20 +336,20 @@ namespace MusicBuddy
 				reader.Close();
 			}
 					
-			var data_set = new DataSet();
+			var dataSet = new DataSet();
 			// DataSet.ReadXml infers one table per nested element level. Entries are read from the
 			// third table, with columns in the order time, location, message. Any other table
 			// count leaves the grid empty.
-			data_set.ReadXml(Log.fileName);
+			dataSet.ReadXml(Log.fileName);
 
 			DataTable table = new DataTable();
 			table.Columns.Add("TIME", typeof(String));
 			table.Columns.Add("LOCATION", typeof(String));
 			table.Columns.Add("LOG", typeof(String));
 
-			if (data_set.Tables.Count == 3)
+			if (dataSet.Tables.Count == 3)
 			{
-				foreach (DataRow row in data_set.Tables[2].Rows)
+				foreach (DataRow row in dataSet.Tables[2].Rows)
 				{
 					DateTime temptime = new DateTime();
 
