@@ -1,4 +1,3 @@
-using MusicBuddy;
 using System;
 using System.Reflection;
 using System.Resources;

@@ -1,5 +1,3 @@
-using MusicBuddy;
-using MusicBuddy.Players;
 using PluginContract;
 using System;
 
